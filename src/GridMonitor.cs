@@ -122,8 +122,8 @@ namespace Monitors {
 	private float _MinValue;
 	private float _CurValue;
 	/// <summary>
-	/// Starts at 111 to match the initial grid width; OnSizeChanged resizes it to the grid width. A
-	/// value of -1 marks an empty slot.
+	/// Starts at 111 to match the initial grid width; OnSizeChanged resizes it to the grid width. NaN
+	/// marks an empty slot.
 	/// </summary>
 	private float[] _HisValue=new float[111];
 	private string _Title="Monitor Title";
@@ -142,9 +142,9 @@ namespace Monitors {
 	public GridMonitor() {
 	    InitializeComponent();
 	    InitializeLayout();
-	    // Marks every slot empty; OnPaint stops counting history at the first negative entry.
+	    // Marks every slot empty; OnPaint stops counting history at the first NaN entry.
 	    for (int i=0;i<_GridWidth;i++) {
-		_HisValue[i]=-1f;
+		_HisValue[i]=float.NaN;
 	    }
 	}
 	#endregion
@@ -251,7 +251,7 @@ namespace Monitors {
 	    Array.Resize(ref _HisValue,_GridWidth);
 	    if (OldHisValueLength<_GridWidth) {
 		for (int i=OldHisValueLength;i<_HisValue.Length;i++) {
-		    _HisValue[i]=-1f;
+		    _HisValue[i]=float.NaN;
 		}
 	    }
 	    this.ResumeLayout(false);
@@ -298,19 +298,17 @@ namespace Monitors {
 		}
 
 		#region 画历史数据
-		// Counts samples from the newest until the first empty (negative) slot; a real value below
-		// zero would also end the count.
+		// Counts samples from the newest until the first empty (NaN) slot.
 		int HisValueCount=0;
 		for (int i=0;i<_HisValue.Length;i++) {
-		    if (_HisValue[i]>=0f) {
+		    if (!float.IsNaN(_HisValue[i])) {
 			HisValueCount++;
 		    } else {
 			break;
 		    }
 		}
-		// Only draws when more than two samples exist, so the line appears from the third SetValue
-		// on.
-		if (HisValueCount>2) {
+		// Draws once two samples make a segment.
+		if (HisValueCount>1) {
 		    Pen LinePen=new Pen(_LineColor,0.0f);
 		    for (int i=0;i<HisValueCount-1;i++) {
 			// Sample i is drawn i pixels left of the grid's right edge, so the line grows
@@ -339,8 +337,9 @@ namespace Monitors {
 	#endregion
 	public void ClearValue() {
 	    for (int i=0;i<_HisValue.Length;i++) {
-		_HisValue[i]=-1;
+		_HisValue[i]=float.NaN;
 	    }
+	    this.Invalidate();
 	}
 
 	/// <summary>
@@ -376,7 +375,6 @@ namespace Monitors {
 	    } else {
 		Offset=10;
 	    }
-	    // ClearValue does not repaint; this call does.
 	    this.Invalidate();
 	}
 

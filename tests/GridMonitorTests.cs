@@ -33,6 +33,42 @@ namespace Monitors.Tests {
 	}
 
 	[Fact]
+	public void NegativeRangeDrawsItsLine() {
+	    GridMonitor grid=new GridMonitor();
+	    grid.MinValue=-50;
+	    grid.SetValue(10);
+	    grid.SetValue(-20);
+	    grid.SetValue(30);
+	    grid.SetValue(40);
+	    Assert.True(Line(grid,160,40));
+	}
+
+	[Fact]
+	public void TwoSamplesDrawTheirSegment() {
+	    GridMonitor grid=new GridMonitor();
+	    grid.SetValue(10);
+	    grid.SetValue(90);
+	    Assert.True(Line(grid,160,23));
+	}
+
+	[Fact]
+	public void ClearValueEmptiesTheHistoryAndRepaints() {
+	    GridMonitor grid=new GridMonitor();
+	    grid.CreateControl();
+	    grid.SetValue(50);
+	    grid.SetValue(50);
+	    Assert.True(Line(grid,160,45));
+	    int invalidated=0;
+	    grid.Invalidated+=delegate { invalidated++; };
+
+	    grid.ClearValue();
+	    Assert.Equal(1,invalidated);
+	    Assert.False(Line(grid,160,45));
+	    grid.SetValue(50);
+	    Assert.False(Line(grid,160,45));
+	}
+
+	[Fact]
 	public void MaxAndMinLabelsShowTheRangeKeptAtLeastOneApart() {
 	    GridMonitor grid=new GridMonitor();
 	    grid.MaxValue=200;
