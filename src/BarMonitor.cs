@@ -202,9 +202,8 @@ namespace Monitors {
 		this.PerformLayout();
 	    } catch (Exception e) {
 		throw e;
-	    } finally {
-		g.Dispose();
 	    }
+	    base.OnPaint(pea);
 	}
 	#endregion
 

@@ -216,6 +216,7 @@ namespace Monitors {
 	#region OnSizeChanged
 	protected override void OnSizeChanged(EventArgs e) {
 	    this.SuspendLayout();
+	    base.OnSizeChanged(e);
 	    int width,height;
 	    // 211 = two 50 px label columns plus the initial 111 px grid; minimum height is two label
 	    // rows plus 56.
@@ -330,9 +331,8 @@ namespace Monitors {
 		this.PerformLayout();
 	    } catch (Exception e) {
 		throw e;
-	    } finally {
-		g.Dispose();
 	    }
+	    base.OnPaint(pea);
 	}
 	#endregion
 	public void ClearValue() {

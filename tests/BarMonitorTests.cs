@@ -74,6 +74,15 @@ namespace Monitors.Tests {
 	}
 
 	[Fact]
+	public void PaintHandlersDrawOnTheGraphicsTheMeterPaintedOn() {
+	    BarMonitor bar=new BarMonitor();
+	    bar.Paint+=delegate(object sender,PaintEventArgs e) {
+		e.Graphics.FillRectangle(Brushes.White,0,0,2,2);
+	    };
+	    Assert.Equal(Color.White.ToArgb(),Paint(bar).GetPixel(0,0).ToArgb());
+	}
+
+	[Fact]
 	public void ResizeKeepsTheWidthAndAtLeastTheMinimumHeight() {
 	    BarMonitor bar=new BarMonitor();
 	    int minheight=bar.ClientSize.Height;

@@ -91,6 +91,15 @@ namespace Monitors.Tests {
 	}
 
 	[Fact]
+	public void PaintHandlersDrawOnTheGraphicsTheGridPaintedOn() {
+	    GridMonitor grid=new GridMonitor();
+	    grid.Paint+=delegate(object sender,PaintEventArgs e) {
+		e.Graphics.FillRectangle(Brushes.White,0,0,2,2);
+	    };
+	    Assert.Equal(Color.White.ToArgb(),BarMonitorTests.Paint(grid).GetPixel(0,0).ToArgb());
+	}
+
+	[Fact]
 	public void ResizeKeepsTheMinimumAndTheGridFollows() {
 	    GridMonitor grid=new GridMonitor();
 	    grid.ClientSize=new Size(100,50);
