@@ -126,9 +126,9 @@ namespace Monitors {
 	    this.Controls.Add(LblCurValue);
 	    
 	    // Width is fixed: two 18 px columns, a 1 px gap and 10 px side margins = 57.
-	    int width=10+_C_CellWidth+_C_CellMargin+_C_CellWidth+10;
+	    int width=_C_SideMargin+_C_CellWidth+_C_CellMargin+_C_CellWidth+_C_SideMargin;
 	    // Room for at least ten 3 px rows plus the top margin and caption: 5+caption+20+10.
-	    int height=5 + LblCurValue.Height + _C_MinCellRow*_C_CellHeight+_C_MinCellRow*_C_CellMargin;
+	    int height=_C_TopMargin + LblCurValue.Height + _C_MinCellRow*_C_CellHeight+_C_MinCellRow*_C_CellMargin;
 	    
 	    this.ClientSize=new System.Drawing.Size(width,height);
 	    
@@ -146,9 +146,9 @@ namespace Monitors {
 	    this.SuspendLayout();
 	    base.OnSizeChanged(e);
 	    // Width is forced back to the fixed value on every resize; only height is adjustable.
-	    int width=10+_C_CellWidth+_C_CellMargin+_C_CellWidth+10;
+	    int width=_C_SideMargin+_C_CellWidth+_C_CellMargin+_C_CellWidth+_C_SideMargin;
 	    int height;
-	    int minheight=5 + LblCurValue.Height + _C_MinCellRow*_C_CellHeight+_C_MinCellRow*_C_CellMargin;
+	    int minheight=_C_TopMargin + LblCurValue.Height + _C_MinCellRow*_C_CellHeight+_C_MinCellRow*_C_CellMargin;
 
 	    if (this.ClientSize.Height<minheight) {
 		height=minheight;

@@ -197,7 +197,7 @@ namespace Monitors {
 	    // Grid sits between two 50 px label columns: 50+111+50 = 211 wide, which equals the
 	    // minimum width in OnSizeChanged.
 	    int width=_C_LblWidth+_GridWidth+_C_LblWidth;
-	    int height=18+_GridHeight+18;
+	    int height=_C_LblHeight+_GridHeight+_C_LblHeight;
 	    this.ClientSize=new System.Drawing.Size(width,height);
 	    LblTitle.Left=this.ClientSize.Width-_C_LblWidth-LblTitle.Width-1;
 	    LblMaxValue.Top=9;
@@ -205,7 +205,7 @@ namespace Monitors {
 
 	    // Maps the current value to a y inside the grid, then lifts by half a label height (9) so
 	    // the label is centred on the line. With Min 0, Max 100, value 50: 18+56*0.5-1-9 = 36.
-	    float cury=18+_GridHeight*(1-(_CurValue-_MinValue)/(_MaxValue-_MinValue))-1-9;
+	    float cury=_C_LblHeight+_GridHeight*(1-(_CurValue-_MinValue)/(_MaxValue-_MinValue))-1-9;
 	    LblCurValue.Top=(int)Math.Ceiling(cury);
 	    
 	    LblCurValue.Left=this.ClientSize.Width-_C_LblWidth;
@@ -241,7 +241,7 @@ namespace Monitors {
 	    _GridHeight=this.ClientSize.Height-2*_C_LblHeight;
 	    LblMinValue.Top=this.ClientSize.Height-_C_LblHeight-1-9;
 
-	    float cury=18+_GridHeight*(1-(_CurValue-_MinValue)/(_MaxValue-_MinValue))-1-9;
+	    float cury=_C_LblHeight+_GridHeight*(1-(_CurValue-_MinValue)/(_MaxValue-_MinValue))-1-9;
 	    LblCurValue.Top=(int)Math.Ceiling(cury);
 	    
 	    LblCurValue.Left=this.ClientSize.Width-_C_LblWidth;
@@ -268,8 +268,8 @@ namespace Monitors {
 
 
 	    // Folds Offset back into 0..10 before it is used as the x phase of the vertical lines.
-	    while (Offset>10) {
-		Offset-=10;
+	    while (Offset>_C_CellWidth) {
+		Offset-=_C_CellWidth;
 	    }
 	    if (Offset<0) {
 		Offset=0;
@@ -316,9 +316,9 @@ namespace Monitors {
 			// leftwards.
 			int x1=ClientSize.Width-_C_LblWidth-1-i;
 			int x2=ClientSize.Width-_C_LblWidth-1-(i+1);
-			RowCell=18+_GridHeight*(1-((_HisValue[i]-_MinValue)/(_MaxValue-_MinValue)))-1;
+			RowCell=_C_LblHeight+_GridHeight*(1-((_HisValue[i]-_MinValue)/(_MaxValue-_MinValue)))-1;
 			int y1=(int)Math.Ceiling(RowCell);
-			RowCell=18+_GridHeight*(1-((_HisValue[i+1]-_MinValue)/(_MaxValue-_MinValue)))-1;
+			RowCell=_C_LblHeight+_GridHeight*(1-((_HisValue[i+1]-_MinValue)/(_MaxValue-_MinValue)))-1;
 			int y2=(int)Math.Ceiling(RowCell);
 			g.DrawLine(LinePen,x1,y1,x2,y2);
 		    }
@@ -364,7 +364,7 @@ namespace Monitors {
 	    }
 	    LblCurValue.Text=_CurValue.ToString();
 	    
-	    float cury=18+_GridHeight*(1-(_CurValue-_MinValue)/(_MaxValue-_MinValue))-1-9;
+	    float cury=_C_LblHeight+_GridHeight*(1-(_CurValue-_MinValue)/(_MaxValue-_MinValue))-1-9;
 	    LblCurValue.Top=(int)Math.Ceiling(cury);
 	    
 	    PushValue(ref _HisValue,_CurValue);
@@ -373,7 +373,7 @@ namespace Monitors {
 	    if (Offset>0) {
 		Offset--;
 	    } else {
-		Offset=10;
+		Offset=_C_CellWidth;
 	    }
 	    this.Invalidate();
 	}
