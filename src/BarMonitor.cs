@@ -133,10 +133,8 @@ namespace Monitors {
 	    this.ClientSize=new System.Drawing.Size(width,height);
 	    
 	    int curheight=this.ClientSize.Height-_C_TopMargin-LblCurValue.Height;
-	    // Integer division truncates before the double conversion. Example: 100 px of cell space /
-	    // 3 = 33 rows.
-	    double truerow=curheight/(_C_CellHeight+_C_CellMargin);
-	    maxrow=(int)Math.Truncate(truerow);
+	    // Whole rows only. Example: 100 px of cell space / 3 = 33 rows.
+	    maxrow=curheight/(_C_CellHeight+_C_CellMargin);
 
 	    this.ResumeLayout(false);
 	    this.PerformLayout();
@@ -158,8 +156,7 @@ namespace Monitors {
 	    
 	    this.ClientSize=new System.Drawing.Size(width,height);
 	    int curheight=this.ClientSize.Height-_C_TopMargin-LblCurValue.Height;
-	    double truerow=curheight/(_C_CellHeight+_C_CellMargin);
-	    maxrow=(int)Math.Truncate(truerow);
+	    maxrow=curheight/(_C_CellHeight+_C_CellMargin);
 
 	    this.ResumeLayout(false);
 	    this.PerformLayout();
@@ -174,8 +171,7 @@ namespace Monitors {
 	    try {
 		// Number of lit rows, rounded. With 33 rows, Min 0, Max 100, value 50: 16.5 rounds to 16
 		// (banker's rounding).
-		double dc=maxrow*((_CurValue-_MinValue)/(_MaxValue-_MinValue));
-		int colcount=(int)Math.Round(dc);
+		int colcount=(int)Math.Round(maxrow*((_CurValue-_MinValue)/(_MaxValue-_MinValue)));
 		
 		HatchBrush bkb=new HatchBrush(HatchStyle.Percent50,_BackBarColor,this.BackColor);
 		HatchBrush ab=new HatchBrush(HatchStyle.Horizontal,_BarColor,_BarColor);

@@ -279,20 +279,18 @@ namespace Monitors {
 		Pen GridPen=new Pen(_GridColor,0.0f);
 
 		//横向
-		float RowCell=(_GridHeight-1)/11+1;
-		int Row=(int)Math.Ceiling(RowCell);
+		int Row=(_GridHeight-1)/11+1;
 		for (int i=0;i<Row;i++) {
-		    int y=_C_LblHeight+(11)*i;
+		    int y=_C_LblHeight+11*i;
 		    if (y<=this.ClientSize.Height-_C_LblHeight-1) {
 			g.DrawLine(GridPen,_C_LblWidth,y,ClientSize.Width-_C_LblWidth-1,y);
 		    }
 		}
 
 		//纵向
-		float ColCell=(_GridWidth-1)/11+1;
-		int Col=(int)Math.Ceiling(ColCell);
+		int Col=(_GridWidth-1)/11+1;
 		for (int i=0;i<Col;i++) {
-		    int x=Offset+_C_LblWidth+(11)*i;
+		    int x=Offset+_C_LblWidth+11*i;
 		    if (x<=this.ClientSize.Width-_C_LblWidth-1) {
 			g.DrawLine(GridPen,x,_C_LblHeight,x,ClientSize.Height-_C_LblHeight-1);
 		    }
@@ -316,10 +314,10 @@ namespace Monitors {
 			// leftwards.
 			int x1=ClientSize.Width-_C_LblWidth-1-i;
 			int x2=ClientSize.Width-_C_LblWidth-1-(i+1);
-			RowCell=_C_LblHeight+_GridHeight*(1-((_HisValue[i]-_MinValue)/(_MaxValue-_MinValue)))-1;
-			int y1=(int)Math.Ceiling(RowCell);
-			RowCell=_C_LblHeight+_GridHeight*(1-((_HisValue[i+1]-_MinValue)/(_MaxValue-_MinValue)))-1;
-			int y2=(int)Math.Ceiling(RowCell);
+			float cury=_C_LblHeight+_GridHeight*(1-((_HisValue[i]-_MinValue)/(_MaxValue-_MinValue)))-1;
+			int y1=(int)Math.Ceiling(cury);
+			cury=_C_LblHeight+_GridHeight*(1-((_HisValue[i+1]-_MinValue)/(_MaxValue-_MinValue)))-1;
+			int y2=(int)Math.Ceiling(cury);
 			g.DrawLine(LinePen,x1,y1,x2,y2);
 		    }
 		    LinePen.Dispose();
