@@ -171,7 +171,7 @@ namespace Monitors {
 	    try {
 		// Number of lit rows, rounded. With 33 rows, Min 0, Max 100, value 50: 16.5 rounds to 16
 		// (banker's rounding).
-		int colcount=(int)Math.Round(maxrow*((_CurValue-_MinValue)/(_MaxValue-_MinValue)));
+		int litrows=(int)Math.Round(maxrow*((_CurValue-_MinValue)/(_MaxValue-_MinValue)));
 		
 		HatchBrush bkb=new HatchBrush(HatchStyle.Percent50,_BackBarColor,this.BackColor);
 		HatchBrush ab=new HatchBrush(HatchStyle.Horizontal,_BarColor,_BarColor);
@@ -179,15 +179,15 @@ namespace Monitors {
 		int right1=left1+_C_CellWidth-1;
 		int left2=right1+1+_C_CellMargin;
 		for (int i=0;i<maxrow;i++) {
-		    int height=_C_TopMargin+(_C_CellHeight+_C_CellMargin)*i;
-		    // Rows are counted from the top, so the first maxrow-colcount rows are unlit
+		    int y=_C_TopMargin+(_C_CellHeight+_C_CellMargin)*i;
+		    // Rows are counted from the top, so the first maxrow-litrows rows are unlit
 		    // background and the rest are lit.
-		    if (i+1<=(maxrow-colcount)) {
-			g.FillRectangle(bkb,left1,height,_C_CellWidth,_C_CellHeight);
-			g.FillRectangle(bkb,left2,height,_C_CellWidth,_C_CellHeight);
+		    if (i+1<=(maxrow-litrows)) {
+			g.FillRectangle(bkb,left1,y,_C_CellWidth,_C_CellHeight);
+			g.FillRectangle(bkb,left2,y,_C_CellWidth,_C_CellHeight);
 		    } else {
-			g.FillRectangle(ab,left1,height,_C_CellWidth,_C_CellHeight);
-			g.FillRectangle(ab,left2,height,_C_CellWidth,_C_CellHeight);
+			g.FillRectangle(ab,left1,y,_C_CellWidth,_C_CellHeight);
+			g.FillRectangle(ab,left2,y,_C_CellWidth,_C_CellHeight);
 		    }
 		}
 
